@@ -1,0 +1,103 @@
+using System;
+using System.Collections;
+using System.Reflection;
+
+
+namespace dotnet2xmi {
+	/// <summary>
+	/// Holds every class and interface from all added assemblies; both arrays stay null until the
+	/// first Load.
+	/// </summary>
+	public class Model : NamedEntity {
+		public ClassEntity[] classes = null;
+		public InterfaceEntity[] interfaces = null;
+		public string realization_id = null;
+
+		/// <summary>
+		/// Matches the short name, so the first of several same-named types wins.
+		/// </summary>
+		public string FindClassId(string name) {
+		    for (int j = 0; j < classes.Length; j++) 
+				if (classes[j].name == name)
+					return classes[j].id; 
+		    return null;
+		}
+
+		public string FindClassId(Type t) {
+		    for (int j = 0; j < classes.Length; j++) 
+				if (classes[j].class_type.FullName == t.FullName)
+					return classes[j].id; 
+		    return null;
+		}
+
+		public string FindInterfaceId(Type t) {
+		    for (int j = 0; j < interfaces.Length; j++) 
+				if (interfaces[j].class_type.FullName == t.FullName)
+					return interfaces[j].id; 
+		    return null;
+		}
+
+		/// <summary>
+		/// Appends this assembly's types. Afterwards every class, old ones included, rechecks its
+		/// interfaces so earlier classes link to interfaces just added.
+		/// </summary>
+		public void Load(Assembly asm) {
+		    ArrayList al = new ArrayList();
+		    ArrayList al_int = new ArrayList();
+		    Type[] types = asm.GetTypes();
+
+
+		    types = asm.GetTypes();
+
+		 	// Load classes
+		    foreach(Type t in types) 
+				if (t.IsClass) {
+						if (t.Name == "<PrivateImplementationDetails>")
+							continue;
+
+						ClassEntity ce = new ClassEntity();
+						ce.model = this;
+						ce.Load(t);
+						al.Add(ce);
+				}
+				else if (t.IsInterface) {
+						if (t.Name == "<PrivateImplementationDetails>")
+							continue;
+
+						InterfaceEntity ie = new InterfaceEntity();
+						ie.model = this;
+						ie.Load(t);
+						al_int.Add(ie);
+				}
+
+		    // Merge classes in result
+		    if (classes == null) 
+		    classes = (ClassEntity[])al.ToArray(typeof(ClassEntity));
+		    else {
+		    ClassEntity[] results1 = (ClassEntity[])al.ToArray(typeof(ClassEntity));
+		    ClassEntity[] olds1 = classes;
+		    // New entries go before old ones and lookups return the first match, so a type loaded
+		    // twice resolves to its newest entity.
+		    classes = new ClassEntity[results1.Length + olds1.Length];
+		    Array.Copy(results1, 0, classes, 0, results1.Length);
+		    Array.Copy(olds1, 0, classes, results1.Length, olds1.Length);
+			}
+
+		    // Merge interfaces
+		    if (interfaces == null) 
+		    interfaces = (InterfaceEntity[])al_int.ToArray(typeof(InterfaceEntity));
+		    else {
+		    InterfaceEntity[] results1 = (InterfaceEntity[])al_int.ToArray(typeof(InterfaceEntity));
+		    InterfaceEntity[] olds1 = interfaces;
+		    interfaces = new InterfaceEntity[results1.Length + olds1.Length];
+		    Array.Copy(results1, 0, interfaces, 0, results1.Length);
+		    Array.Copy(olds1, 0, interfaces, results1.Length, olds1.Length);
+			}
+
+			// Check interfaces
+
+			foreach (ClassEntity ce in classes)
+				ce.CheckImplementedInterfaces();
+		}
+		}
+}
