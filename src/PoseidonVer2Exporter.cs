@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using System.Security;
 
 namespace dotnet2xmi {
 		/// <summary>
@@ -57,7 +58,7 @@ public class PoseidonVer2Settings {
             </UML:Operation>";
 
 			// Static methods get ownerScope 'classifier', all others 'instance'.
-			sb.AppendFormat(st, me.id, me.name, me.visibility.ToString().ToLower(), me.is_static?"classifier":"instance" );
+			sb.AppendFormat(st, me.id, SecurityElement.Escape(me.name), me.visibility.ToString().ToLower(), me.is_static?"classifier":"instance" );
 		}
 		void OutputMemberSimple(MemberEntity me) {
 			string st =
@@ -70,7 +71,7 @@ public class PoseidonVer2Settings {
 
 			// Arguments are not in placeholder order: {2} is the type reference, {3} visibility
 			// and {4} scope.
-			sb.AppendFormat(st, me.id, me.name, "", me.visibility.ToString().ToLower(),me.is_static?"classifier":"instance" );
+			sb.AppendFormat(st, me.id, SecurityElement.Escape(me.name), "", me.visibility.ToString().ToLower(),me.is_static?"classifier":"instance" );
 		}
 
 		void OutputInterface(InterfaceEntity ie) {
@@ -78,7 +79,7 @@ public class PoseidonVer2Settings {
 @"
                 <UML:Interface xmi.id = '{0}' name = '{1}' visibility = 'public'
                 isSpecification = 'false' isRoot = 'false' isLeaf = 'false' isAbstract = 'false'>";
-				sb.AppendFormat(st, ie.id, ie.name);
+				sb.AppendFormat(st, ie.id, SecurityElement.Escape(ie.name));
 
 				// Output methods
 				sb.Append("<UML:Classifier.feature>");
@@ -109,7 +110,7 @@ public class PoseidonVer2Settings {
 							id=ce.model.FindInterfaceId(me.member_type);
 
 						// Can't output type if its not a class
-						if (id!=null && !me.member_type.IsValueType && !me.member_type.IsEnum)  {
+						if (id!=null && !me.member_type.IsValueType && !me.member_type.IsEnum && settings.members_as_compositions)  {
 							OutputComposition(ce, me, id);
 						}
 			}
@@ -170,7 +171,7 @@ public class PoseidonVer2Settings {
 					NamedEntity.NewId,
 					NamedEntity.NewId,
 					member_type_id,
-					me.name);
+					SecurityElement.Escape(me.name));
 		}
 
 		/// <summary>
@@ -182,7 +183,7 @@ public class PoseidonVer2Settings {
 @"
                 <UML:Class xmi.id = '{0}' name = '{1}' visibility = 'public'
                 isSpecification = 'false' isRoot = 'false' isLeaf = 'false' isAbstract = 'false' isActive = 'false'>";
-				sb.AppendFormat(st, ce.id, ce.name);
+				sb.AppendFormat(st, ce.id, SecurityElement.Escape(ce.name));
 
 				// Output members
 				sb.Append("<UML:Classifier.feature>");
@@ -217,7 +218,7 @@ public class PoseidonVer2Settings {
 				st = @"<UML:Generalization xmi.id = '{0}' isSpecification = 'false'>
                     <UML:Generalization.child><UML:Class xmi.idref = '{1}'/></UML:Generalization.child>
                     <UML:Generalization.parent><UML:Class xmi.idref = '{2}'/></UML:Generalization.parent>
-                    </UML:Generalization>\n\n";
+                    </UML:Generalization>" + "\n\n";
 				sb.AppendFormat(st, NamedEntity.NewId, ce.id, id);
 				}
 
@@ -229,8 +230,8 @@ public class PoseidonVer2Settings {
                     <UML:ModelElement.stereotype><UML:Stereotype xmi.idref = '{1}'/></UML:ModelElement.stereotype>
                     <UML:Dependency.client><UML:Class xmi.idref = '{2}'/></UML:Dependency.client>
                     <UML:Dependency.supplier><UML:Interface xmi.idref = '{3}'/></UML:Dependency.supplier>
-                </UML:Abstraction>\n\n";
-				sb.AppendFormat(st, NamedEntity.NewId, model.realization_id, ce.id, i);
+                </UML:Abstraction>" + "\n\n";
+				sb.AppendFormat(st, NamedEntity.NewId, realization_id, ce.id, i);
 				}
 
 		}
@@ -262,6 +263,9 @@ public class PoseidonVer2Settings {
 			// Format "s" gives a sortable local time without a zone offset.
 			sb.AppendFormat(st, model.id, System.DateTime.Now.ToString("s"));
 
+			// The classes' Abstractions name the 'realize' stereotype written after them
+			realization_id = NamedEntity.NewId;
+
 			// Output classes
 			foreach (ClassEntity ce in model.classes) 
 				OutputClass(ce);
@@ -269,7 +273,6 @@ public class PoseidonVer2Settings {
 
 				// Stereotype for interface realization (output only when there are interfaces)
 				if (model.interfaces.Length > 0) {
-				realization_id = NamedEntity.NewId;
 				sb.AppendFormat(@"
                     <UML:Stereotype xmi.id = '{0}' name = 'realize' isSpecification = 'false' isRoot = 'false' isLeaf = 'false' isAbstract = 'false'>
                         <UML:Stereotype.baseClass>Abstraction</UML:Stereotype.baseClass>
