@@ -5,12 +5,12 @@ using System.Reflection;
 
 namespace dotnet2xmi {
 	/// <summary>
-	/// Holds every class and interface from all added assemblies; both arrays stay null until the
+	/// Holds every class and interface from all added assemblies; both arrays stay empty until the
 	/// first Load.
 	/// </summary>
 	public class Model : NamedEntity {
-		public ClassEntity[] classes = null;
-		public InterfaceEntity[] interfaces = null;
+		public ClassEntity[] classes = new ClassEntity[0];
+		public InterfaceEntity[] interfaces = new InterfaceEntity[0];
 		public string realization_id = null;
 
 		/// <summary>

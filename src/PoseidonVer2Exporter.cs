@@ -35,8 +35,8 @@ public class PoseidonVer2Settings {
 		PoseidonVer2Settings settings;
 
 		/// <summary>
-		/// Export reads the model's class and interface arrays directly, so the model must have
-		/// loaded at least one assembly first.
+		/// Export reads the model's class and interface arrays directly; before any assembly is
+		/// loaded they are empty and the document holds an empty model.
 		/// </summary>
 		public PoseidonVer2Exporter(Model _model, PoseidonVer2Settings _settings) {
 			if (_model == null)

@@ -68,6 +68,13 @@ namespace dotnet2xmi.Tests {
 		}
 
 		[Fact]
+		public void ExportBeforeAnyLoadWritesAnEmptyModel() {
+			doc.LoadXml(new PoseidonVer2Exporter(model, new PoseidonVer2Settings()).Export());
+			Assert.NotNull(doc.SelectSingleNode("//*[@name='model 1']"));
+			Assert.Null(doc.SelectSingleNode("//*[local-name()='Class']"));
+		}
+
+		[Fact]
 		public void ConstructorRefusesNullModelOrSettings() {
 			Assert.Throws<ApplicationException>(() => new PoseidonVer2Exporter(null, new PoseidonVer2Settings()));
 			Assert.Throws<ApplicationException>(() => new PoseidonVer2Exporter(model, null));
