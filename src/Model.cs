@@ -46,9 +46,6 @@ namespace dotnet2xmi {
 		    ArrayList al_int = new ArrayList();
 		    Type[] types = asm.GetTypes();
 
-
-		    types = asm.GetTypes();
-
 		 	// Load classes
 		    foreach(Type t in types) 
 				if (t.IsClass) {
@@ -74,24 +71,24 @@ namespace dotnet2xmi {
 		    if (classes == null) 
 		    classes = (ClassEntity[])al.ToArray(typeof(ClassEntity));
 		    else {
-		    ClassEntity[] results1 = (ClassEntity[])al.ToArray(typeof(ClassEntity));
-		    ClassEntity[] olds1 = classes;
+		    ClassEntity[] results = (ClassEntity[])al.ToArray(typeof(ClassEntity));
+		    ClassEntity[] olds = classes;
 		    // New entries go before old ones and lookups return the first match, so a type loaded
 		    // twice resolves to its newest entity.
-		    classes = new ClassEntity[results1.Length + olds1.Length];
-		    Array.Copy(results1, 0, classes, 0, results1.Length);
-		    Array.Copy(olds1, 0, classes, results1.Length, olds1.Length);
+		    classes = new ClassEntity[results.Length + olds.Length];
+		    Array.Copy(results, 0, classes, 0, results.Length);
+		    Array.Copy(olds, 0, classes, results.Length, olds.Length);
 			}
 
 		    // Merge interfaces
 		    if (interfaces == null) 
 		    interfaces = (InterfaceEntity[])al_int.ToArray(typeof(InterfaceEntity));
 		    else {
-		    InterfaceEntity[] results1 = (InterfaceEntity[])al_int.ToArray(typeof(InterfaceEntity));
-		    InterfaceEntity[] olds1 = interfaces;
-		    interfaces = new InterfaceEntity[results1.Length + olds1.Length];
-		    Array.Copy(results1, 0, interfaces, 0, results1.Length);
-		    Array.Copy(olds1, 0, interfaces, results1.Length, olds1.Length);
+		    InterfaceEntity[] results = (InterfaceEntity[])al_int.ToArray(typeof(InterfaceEntity));
+		    InterfaceEntity[] olds = interfaces;
+		    interfaces = new InterfaceEntity[results.Length + olds.Length];
+		    Array.Copy(results, 0, interfaces, 0, results.Length);
+		    Array.Copy(olds, 0, interfaces, results.Length, olds.Length);
 			}
 
 			// Check interfaces
