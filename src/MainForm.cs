@@ -119,7 +119,6 @@ namespace dotnet2xmi {
 			}
 
 			private void btnExport_Click(object sender, System.EventArgs e) {
-				System.Text.StringBuilder sb = new System.Text.StringBuilder();
 				TextWriter t;
 				PoseidonVer2Exporter exporter;
 				string result;
